@@ -310,6 +310,7 @@ namespace MyNetworkConnections
 			{ 
 				if (MessageBox.Show(this, "Unregistered users can only suspend one process.\r\n\r\nWould you like to purchase a license right now?", "Warning", MessageBoxButtons.YesNo, MessageBoxIcon.Error) == DialogResult.Yes)
 				{
+					lblUnregistered_Click(sender, e);
 				}
 			}
 			else
@@ -406,6 +407,7 @@ namespace MyNetworkConnections
             {
                 if (MessageBox.Show(this, "Only registered users can kill a process.\r\n\r\nWould you like to purchase a license right now?", "Warning", MessageBoxButtons.YesNo, MessageBoxIcon.Error) == DialogResult.Yes)
                 {
+                    lblUnregistered_Click(sender, e);
                 }
             }
             else
@@ -717,7 +719,7 @@ namespace MyNetworkConnections
 
         private void tsmSearchWeb_Click(object sender, EventArgs e)
         {
-			Process p = Process.Start("https://www.google.com/search?q=" + Uri.EscapeDataString(listView1.SelectedItems[0].SubItems[4].Text));
+			Process p = Browser.Open("https://www.google.com/search?q=" + Uri.EscapeDataString(listView1.SelectedItems[0].SubItems[4].Text));
 		}
 
         private void btnAbout_Click(object sender, EventArgs e)
@@ -732,7 +734,7 @@ namespace MyNetworkConnections
 		//purchase license
         private void lblUnregistered_Click(object sender, EventArgs e)
         {
-			Process p = Process.Start("https://vendor.example/purchase?mytcpconnections");
+			Process p = Browser.Open("https://vendor.example/purchase?mytcpconnections");
 		}
 
 		protected override void Dispose(bool disposing)
