@@ -256,7 +256,7 @@ namespace MyNetworkConnections
 		//copy to clipboard
 		private void toolStripMenuItem4_Click(object sender, System.EventArgs e)
 		{
-			ListView listView = cmenuTCP.SourceControl as ListView;
+			ListView listView = cmenuTCP.SourceControl as ListView ?? listView1;
 			string txt = "";
 			var itm = listView1.SelectedItems[0];
 			txt = "Date and time: " + DateTime.Now.ToString() + "\r\n";
@@ -315,7 +315,7 @@ namespace MyNetworkConnections
 			}
 			else
 			{
-				var listView = cmenuTCP.SourceControl as ListView;
+				var listView = cmenuTCP.SourceControl as ListView ?? listView1;
 				var itm = listView.SelectedItems[0];
 				var pid = (int)((IPHLPAPI.MIB_TCPROW_OWNER_PID)(itm.Tag)).dwOwningPid;
 				try
@@ -348,7 +348,7 @@ namespace MyNetworkConnections
 		//resume process
 		private void tsmResume_Click(object sender, EventArgs e)
 		{
-			ListView listView = cmenuTCP.SourceControl as ListView;
+			ListView listView = cmenuTCP.SourceControl as ListView ?? listView1;
 			var itm = listView.SelectedItems[0];
 			var pid = (int)((IPHLPAPI.MIB_TCPROW_OWNER_PID)(itm.Tag)).dwOwningPid;
 			var proc = Process.GetProcessById(pid);
@@ -412,7 +412,7 @@ namespace MyNetworkConnections
             }
             else
             {
-				var listView = cmenuTCP.SourceControl as ListView;
+				var listView = cmenuTCP.SourceControl as ListView ?? listView1;
 
 				var itm = listView.SelectedItems[0];
            
