@@ -48,9 +48,8 @@ namespace MyNetworkConnections
 				for (int i = 0; i < count; i++)
 				{
 					var row = (MIB_TCPROW_OWNER_PID)Marshal.PtrToStructure(table + 4 + i * rowSize, typeof(MIB_TCPROW_OWNER_PID));
-					//ports come in network byte order in the low 16 bits
-					row.dwLocalPort = ((row.dwLocalPort & 0xFF) << 8) | ((row.dwLocalPort >> 8) & 0xFF);
-					row.dwRemotePort = ((row.dwRemotePort & 0xFF) << 8) | ((row.dwRemotePort >> 8) & 0xFF);
+					row.dwLocalPort = HostOrderPort(row.dwLocalPort);
+					row.dwRemotePort = HostOrderPort(row.dwRemotePort);
 					list.Add(row);
 				}
 			}
@@ -59,6 +58,12 @@ namespace MyNetworkConnections
 				Marshal.FreeHGlobal(table);
 			}
 			return list;
+		}
+
+		//the table holds a port in network byte order in the low 16 bits
+		private static uint HostOrderPort(uint port)
+		{
+			return ((port & 0xFF) << 8) | ((port >> 8) & 0xFF);
 		}
 	}
 }
