@@ -60,12 +60,11 @@ namespace MyNetworkConnections.Tests
 			helper.WaitForExit();
 		}
 
-		Form1 Open()
+		void Open()
 		{
 			form = new Form1();
 			form.Show();
 			Pump(300);
-			return form;
 		}
 
 		static void Pump(int msec)
