@@ -379,13 +379,17 @@ namespace MyNetworkConnections
 			// empty.
 			while (_suspended.Count > 0)
 			{
-				Process proc = Process.GetProcessById(_suspended[0]);
-				ThreadMaster.ResumeProcess(proc);
+				int pid = _suspended[0];
+				try
+				{
+					ThreadMaster.ResumeProcess(Process.GetProcessById(pid));
+				}
+				catch (Exception) { } //a process that has exited on its own has nothing left to resume
 				_suspended.Remove(_suspended[0]);
 				lblSuspended.Text = "Suspended: " + _suspended.Count.ToString();
 				foreach (ListViewItem itemTCP in listView1.Items)
 				{
-					if (((IPHLPAPI.MIB_TCPROW_OWNER_PID)(itemTCP.Tag)).dwOwningPid == proc.Id)
+					if (((IPHLPAPI.MIB_TCPROW_OWNER_PID)(itemTCP.Tag)).dwOwningPid == pid)
 					{
 						itemTCP.ForeColor = SystemColors.WindowText;
 						if (itemTCP.SubItems[6].Text == "disconnected")

@@ -56,7 +56,8 @@ namespace MyNetworkConnections.Tests
 			if (form != null && !form.IsDisposed)
 				form.Close();
 			form = null;
-			helper.Kill();
+			if (!helper.HasExited)
+				helper.Kill();
 			helper.WaitForExit();
 		}
 
@@ -287,6 +288,15 @@ namespace MyNetworkConnections.Tests
 				Assert.AreEqual("Suspended: 0", Get<ToolStripStatusLabel>("lblSuspended").Text);
 				Assert.AreEqual(SystemColors.Window, row.BackColor);
 			}
+			// a suspended process that has exited on its own: the window still closes and drops it
+			Open();
+			Select(helperPort);
+			Call("tsmSuspend_Click");
+			helper.Kill();
+			helper.WaitForExit();
+			form.Close();
+			Assert.IsTrue(form.IsDisposed);
+			Assert.AreEqual("Suspended: 0", Get<ToolStripStatusLabel>("lblSuspended").Text);
 		}
 
 		[Test]
