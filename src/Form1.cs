@@ -351,13 +351,16 @@ namespace MyNetworkConnections
 			ListView listView = cmenuTCP.SourceControl as ListView ?? listView1;
 			var itm = listView.SelectedItems[0];
 			var pid = (int)((IPHLPAPI.MIB_TCPROW_OWNER_PID)(itm.Tag)).dwOwningPid;
-			var proc = Process.GetProcessById(pid);
-			ThreadMaster.ResumeProcess(proc);
+			try
+			{
+				ThreadMaster.ResumeProcess(Process.GetProcessById(pid));
+			}
+			catch (Exception) { } //a process that has exited on its own has nothing left to resume
 			_suspended.Remove(pid);
 			lblSuspended.Text = "Suspended: " + _suspended.Count.ToString();
 			foreach (ListViewItem itemTCP in listView1.Items)
 			{
-				if (((IPHLPAPI.MIB_TCPROW_OWNER_PID)(itemTCP.Tag)).dwOwningPid == proc.Id)
+				if (((IPHLPAPI.MIB_TCPROW_OWNER_PID)(itemTCP.Tag)).dwOwningPid == pid)
 				{
 					itemTCP.ForeColor = SystemColors.WindowText;
 					// SubItems[6] is the State column. A row that closed while its process was
@@ -369,7 +372,7 @@ namespace MyNetworkConnections
 				}
 			}
 
-			WriteToLog(string.Format("Process {0} (pid:{1}) resumed", proc.ProcessName, pid));
+			WriteToLog(string.Format("Process {0} (pid:{1}) resumed", itm.SubItems[4].Text, pid));
 		}
 
 		//resume all
