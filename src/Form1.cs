@@ -469,7 +469,7 @@ namespace MyNetworkConnections
 				key = new IPAddress(itm.dwLocalAddr).ToString() + ":" + itm.dwLocalPort.ToString();
 				key += ";" + new IPAddress(itm.dwRemoteAddr).ToString() + ":" + itm.dwRemotePort;
 				//existing connection found
-				if ((itemTCP = listView1.FindItemWithText(key, true, 0)) != null)
+				if ((itemTCP = listView1.FindItemWithText(key, true, 0, false)) != null)
 				{
 					// The row is highlighted only when its state text actually changes. An
 					// unchanged state keeps whatever color the row already has.
