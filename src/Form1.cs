@@ -619,7 +619,7 @@ namespace MyNetworkConnections
         {
             //remove disconnected
             var disconnlst = from ListViewItem item in listView1.Items where item.BackColor == colorDisconnected select item;
-            foreach (ListViewItem itm in disconnlst)
+            foreach (ListViewItem itm in disconnlst.ToList())
             {
                 itm.Remove();
             }

@@ -223,6 +223,18 @@ namespace MyNetworkConnections.Tests
 			Assert.IsFalse(list.Items.Contains(gone), "timer2 removes the gray row");
 			Assert.AreEqual(SystemColors.Window, closing.BackColor);
 			server.Close();
+
+			// two rows next to each other closed in one refresh: timer2 removes both
+			var pair = new[] { new TcpListener(IPAddress.Loopback, 0), new TcpListener(IPAddress.Loopback, 0) };
+			foreach (var l in pair)
+				l.Start();
+			var ports = pair.Select(l => ((IPEndPoint)l.LocalEndpoint).Port).ToList();
+			Call("btnRefreshList_Click");
+			foreach (var l in pair)
+				l.Stop();
+			Call("btnRefreshList_Click");
+			Call("timer2_Tick_1");
+			CollectionAssert.IsEmpty(ports.SelectMany(Rows));
 		}
 
 		[Test]
