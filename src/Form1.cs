@@ -254,7 +254,7 @@ namespace MyNetworkConnections
 		}
 
 		//copy to clipboard
-		private void toolStripMenuItem4_Click(object sender, System.EventArgs e)
+		private void tsmCopy2Clipboard_Click(object sender, System.EventArgs e)
 		{
 			ListView listView = cmenuTCP.SourceControl as ListView ?? listView1;
 			string txt = "";
@@ -615,7 +615,7 @@ namespace MyNetworkConnections
 			}
         }
 
-        private void timer2_Tick_1(object sender, EventArgs e)
+        private void timer2_Tick(object sender, EventArgs e)
         {
             //remove disconnected
             var disconnlst = from ListViewItem item in listView1.Items where item.BackColor == colorDisconnected select item;
@@ -930,7 +930,7 @@ namespace MyNetworkConnections
 			this.tsmCopy2Clipboard.Name = "tsmCopy2Clipboard";
 			this.tsmCopy2Clipboard.Size = new System.Drawing.Size(245, 22);
 			this.tsmCopy2Clipboard.Text = "Copy to clipboard";
-			this.tsmCopy2Clipboard.Click += new System.EventHandler(this.toolStripMenuItem4_Click);
+			this.tsmCopy2Clipboard.Click += new System.EventHandler(this.tsmCopy2Clipboard_Click);
 			// 
 			// toolStripSeparator1
 			// 
@@ -1024,7 +1024,7 @@ namespace MyNetworkConnections
 			// 
 			this.timer2.Enabled = true;
 			this.timer2.Interval = 1000;
-			this.timer2.Tick += new System.EventHandler(this.timer2_Tick_1);
+			this.timer2.Tick += new System.EventHandler(this.timer2_Tick);
 			// 
 			// toolStrip1
 			// 

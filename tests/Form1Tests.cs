@@ -219,7 +219,7 @@ namespace MyNetworkConnections.Tests
 			Assert.AreEqual(Color.DarkGray, gone.BackColor);
 			Assert.AreEqual("disconnected", gone.SubItems[6].Text);
 
-			Call("timer2_Tick_1");
+			Call("timer2_Tick");
 			Assert.IsFalse(list.Items.Contains(gone), "timer2 removes the gray row");
 			Assert.AreEqual(SystemColors.Window, closing.BackColor);
 			server.Close();
@@ -233,7 +233,7 @@ namespace MyNetworkConnections.Tests
 			foreach (var l in pair)
 				l.Stop();
 			Call("btnRefreshList_Click");
-			Call("timer2_Tick_1");
+			Call("timer2_Tick");
 			CollectionAssert.IsEmpty(ports.SelectMany(Rows));
 		}
 
@@ -328,7 +328,7 @@ namespace MyNetworkConnections.Tests
 		{
 			Open();
 			Select(helperClientPort);
-			Call("toolStripMenuItem4_Click");
+			Call("tsmCopy2Clipboard_Click");
 			string text = Clipboard.GetText();
 			StringAssert.StartsWith("Date and time: ", text);
 			StringAssert.Contains("\r\nLocal port: " + helperClientPort + "\r\nRemote address: 127.0.0.1\r\nRemote port: " + helperPort + "\r\n", text);
