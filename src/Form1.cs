@@ -426,8 +426,7 @@ namespace MyNetworkConnections
 				var pid = (int)((IPHLPAPI.MIB_TCPROW_OWNER_PID)(itm.Tag)).dwOwningPid;
 				try
 				{
-					var _proc = Process.GetProcessById(pid);
-					_proc.Kill();
+					Process.GetProcessById(pid).Kill();
 				}
 				catch (Exception ex)
 				{
@@ -726,7 +725,7 @@ namespace MyNetworkConnections
 
         private void tsmSearchWeb_Click(object sender, EventArgs e)
         {
-			Process p = Browser.Open("https://www.google.com/search?q=" + Uri.EscapeDataString(listView1.SelectedItems[0].SubItems[4].Text));
+			Browser.Open("https://www.google.com/search?q=" + Uri.EscapeDataString(listView1.SelectedItems[0].SubItems[4].Text));
 		}
 
         private void btnAbout_Click(object sender, EventArgs e)
@@ -741,7 +740,7 @@ namespace MyNetworkConnections
 		//purchase license
         private void lblUnregistered_Click(object sender, EventArgs e)
         {
-			Process p = Browser.Open("https://vendor.example/purchase?mytcpconnections");
+			Browser.Open("https://vendor.example/purchase?mytcpconnections");
 		}
 
 		protected override void Dispose(bool disposing)
