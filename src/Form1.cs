@@ -158,7 +158,7 @@ namespace MyNetworkConnections
 				string[] lines = File.ReadAllLines(Application.StartupPath + @"\" + Application.ProductName + ".ini");
 				bool b = true;
 				int i = 0;
-				foreach (var parts in (from string line in lines select new { line, parts = line.Split('=') }).Select(c => c.parts))
+				foreach (var parts in lines.Select(line => line.Split('=')))
 				{
 					switch (parts[0])
 					{
